@@ -89,8 +89,7 @@ public class JobTests
     public void Jump_OnlyFromAPlatform_OncePerPress()
     {
         Load("PlayScene");
-        Program.Play(1, KeyCode.W);
-        Program.Play(10, KeyCode.W);
+        Program.Play(11, KeyCode.W);
         float rising = Body.velocity.y;
         Program.Play(1);
         Program.Play(2, KeyCode.Z);
