@@ -259,7 +259,7 @@ namespace UnityEngine
             if (sceneToLoad != null) Load(sceneToLoad);
         }
 
-        static List<T> All<T>() => objects.SelectMany(o => o.components).OfType<T>().ToList();
+        internal static List<T> All<T>() => objects.SelectMany(o => o.components).OfType<T>().ToList();
 
         // Start runs once for each behaviour before its first FixedUpdate or Update.
         static void Send(string message)

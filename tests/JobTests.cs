@@ -25,7 +25,7 @@ public class JobTests
 
     static string Scene => SceneManager.GetActiveScene().name;
     static Rigidbody2D Body => Player.instance.GetComponent<Rigidbody2D>();
-    static T Find<T>() => Engine.objects.SelectMany(o => o.components).OfType<T>().First();
+    static T Find<T>() => Engine.All<T>().First();
     static List<GameObject> Named(string name) => Engine.objects.Where(o => o.name == name).ToList();
 
     static void PlayUntil(Func<bool> done, int most, params KeyCode[] keys)
