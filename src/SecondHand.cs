@@ -26,7 +26,7 @@ public class SecondHand : MonoBehaviour {
     }
 
     void FixedUpdate() {
-        if (Scoreboard.instance == null) { DoTitleScrenTick(); return; }
+        if (Scoreboard.instance == null) { DoTitleScreenTick(); return; }
         if (gameIsEnding || Scoreboard.instance.timesUp) { return; }
         // Ticks are timed against fixedTime, so a tick can land up to one physics step late and
         // the interval is counted from that late step.
@@ -56,7 +56,7 @@ public class SecondHand : MonoBehaviour {
     /// <summary>
     /// With no Scoreboard the hand still ticks for show, but pops nothing and never ends.
     /// </summary>
-    void DoTitleScrenTick() {
+    void DoTitleScreenTick() {
         if (Time.fixedTime >= nextSwitchTime) {
             seconds++;
             transform.DORotate(transform.eulerAngles - tickRotation, TickMoveTime).SetEase(Ease.OutBack);
