@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using DG.Tweening;
 using ScrambleKit;
 
@@ -79,7 +80,7 @@ public class SecondHand : MonoBehaviour {
         // after the load.
         DOTween.KillAll();
         
-        UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 
     void CallPops() {
