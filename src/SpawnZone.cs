@@ -28,15 +28,15 @@ public class SpawnZone : MonoBehaviour {
     }
 
     void SpawnOne() {
-        Object.Instantiate(Prefab).position = RandomPosition();
+        Instantiate(Prefab).position = RandomPosition();
     }
 
     Vector3 RandomPosition() {
         // Offsets in -0.5 to 0.5 of SpawnArea keep spawns inside a box centred on this transform.
-        float f1 = UnityEngine.Random.Range(-0.5f, 0.5f);
-        float f2 = UnityEngine.Random.Range(-0.5f, 0.5f);
+        float xOffset = Random.Range(-0.5f, 0.5f);
+        float yOffset = Random.Range(-0.5f, 0.5f);
 
-        return this.transform.position + new Vector3(f1 * SpawnArea.x, f2 * SpawnArea.y, 0);
+        return transform.position + new Vector3(xOffset * SpawnArea.x, yOffset * SpawnArea.y, 0);
     }
 
     void Start() {
