@@ -4,7 +4,7 @@ using DG.Tweening;
 
 public class Stabilizer : MonoBehaviour {
 
-	Vector3 upright = new Vector3(0,0,0);
+	Vector3 upright = Vector3.zero;
 
     /// <summary>
     /// Starting a fresh short tween every physics step keeps pulling the rotation back to zero.
