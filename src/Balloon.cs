@@ -140,6 +140,6 @@ public class Balloon : MonoBehaviour
         myRiseSpeed = RiseSpeed * Random.Range(0.9f, 1.1f);
         myWiggleWidth = WiggleWidth * Random.Range(0.9f, 1.1f);
         myWiggleRateHz = WiggleRateHz * Random.Range(0.8f, 1.2f);
-        myWiggleTimeOffset = Random.Range(0, (Mathf.PI * 2f));
+        myWiggleTimeOffset = Random.Range(0, Mathf.PI * 2f);
     }
 }
