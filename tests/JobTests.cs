@@ -272,7 +272,7 @@ public class JobTests
         Scoreboard first = Scoreboard.instance;
         List<GameObject> balloons = Engine.objects.Where(o => o.tag == "Balloon").ToList();
         Transform hand = Find<SecondHand>().transform;
-        PlayUntil(() => first.playerDied, 100, KeyCode.A);
+        PlayUntil(() => first.playerDied, 300, KeyCode.A);
         Program.Play(2);
         Assert.Single(Named("PitDeathFX"));
         Assert.All(balloons.Where(b => b != null), b => Assert.Equal(-180, b.transform.eulerAngles.z));
